@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class Collectible : MonoBehaviour
+{
+    //how many pickups this collectible counts for
+    public int multiplier = 1;
+}
