@@ -470,6 +470,7 @@ public class GameManager : MonoBehaviour
                         break;
 
                     case 5: //escort mode functionality: onn escort ship instantiation, it resets to 100
+                        enemiesRemaining = enemyCount[l - 1];
                         break;
                 }
 

@@ -271,6 +271,16 @@ public class GameTests
     }
 
     [Fact]
+    public void EscortMissionsGoOnPastTheirSecondLevel()
+    {
+        Play(To(3));
+        Kills(5);
+        More("wait 2");
+        Kills(6);
+        Assert.StartsWith("scene: M3Level3 ", More("wait 2"));
+    }
+
+    [Fact]
     public void EnemyWaves()
     {
         Play(To(1));
