@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using UnityEngine;
@@ -91,7 +92,7 @@ public static class Program
     }
 
     // An object tagged TAG runs into the target: the first active one, else a new one.
-    static void Hit(string tag, System.Collections.Generic.List<string> rest)
+    static void Hit(string tag, List<string> rest)
     {
         if (tag != "Enemy" && tag != "Boss" && tag != "Collectible")
         {

@@ -82,8 +82,9 @@ public static class Scenes
                 timer.uiText = game.timer.AddComponent<TextMeshProUGUI>();
             }
             var card = Child("QuoteCard", ui);
-            Set(card.AddComponent<QuoteField>(), "quoteArray", new[] { "Fly<br>first", "Aim<br>true", "Hold<br>fast", "Stay<br>sharp", "Come<br>home" });
-            Set(card.GetComponent<QuoteField>(), "textField", card.AddComponent<TextMeshProUGUI>());
+            var quotes = card.AddComponent<QuoteField>();
+            Set(quotes, "quoteArray", new[] { "Fly<br>first", "Aim<br>true", "Hold<br>fast", "Stay<br>sharp", "Come<br>home" });
+            Set(quotes, "textField", card.AddComponent<TextMeshProUGUI>());
             Set(game, "quoteField", card);
             Set(game, "playerShipDefault", new Sprite { name = "PlayerShip" });
             Set(game, "pilotImageDefault", new Sprite { name = "PilotFace" });
