@@ -104,7 +104,7 @@ public class GameManager : MonoBehaviour
             updateCollected();
         }
         //if it's escort mode, update score to the current score instead of 0
-        if (gameMode == 5)
+        if (gameMode == 5 && _gameGlobal)
         {
             // Escort mode starts from the score stored on the global object rather than 0.
             score = _gameGlobal.GetComponent<GameGlobal>().score;
@@ -112,7 +112,10 @@ public class GameManager : MonoBehaviour
         }
 
         //set scene's music
-        _gameGlobal.GetComponent<GameGlobal>().changeBGM(bgm);
+        if (_gameGlobal)
+        {
+            _gameGlobal.GetComponent<GameGlobal>().changeBGM(bgm);
+        }
     }
 
     // Update is called once per frame
@@ -486,12 +489,15 @@ public class GameManager : MonoBehaviour
             else //if it's the last scene, indicate the mission is complete
             {
                 // The global score only ever keeps the higher value.
-                if (score > _gameGlobal.GetComponent<GameGlobal>().score)
+                if (_gameGlobal && score > _gameGlobal.GetComponent<GameGlobal>().score)
                 {
                     _gameGlobal.GetComponent<GameGlobal>().score = score;
                 }
                 // Finishing mission m unlocks mission m + 1.
-                _gameGlobal.GetComponent<GameGlobal>().setLevelsUnlocked(m + 1);
+                if (_gameGlobal)
+                {
+                    _gameGlobal.GetComponent<GameGlobal>().setLevelsUnlocked(m + 1);
+                }
                 Destroy(GameObject.Find("Player"));
                 Destroy(GameObject.Find("EscortedShip"));
                 Destroy(GameObject.Find("GameUI"));
