@@ -488,14 +488,14 @@ public class GameManager : MonoBehaviour
             }
             else //if it's the last scene, indicate the mission is complete
             {
-                // The global score only ever keeps the higher value.
-                if (_gameGlobal && score > _gameGlobal.GetComponent<GameGlobal>().score)
-                {
-                    _gameGlobal.GetComponent<GameGlobal>().score = score;
-                }
-                // Finishing mission m unlocks mission m + 1.
                 if (_gameGlobal)
                 {
+                    // The global score only ever keeps the higher value.
+                    if (score > _gameGlobal.GetComponent<GameGlobal>().score)
+                    {
+                        _gameGlobal.GetComponent<GameGlobal>().score = score;
+                    }
+                    // Finishing mission m unlocks mission m + 1.
                     _gameGlobal.GetComponent<GameGlobal>().setLevelsUnlocked(m + 1);
                 }
                 Destroy(GameObject.Find("Player"));
